@@ -355,129 +355,15 @@ namespace EVVOLIX
 
         private async Task LoadServerBioFiles(string deptFilter = null, string locFilter = null)
         {
-            try
+            var query = new ServerBioQuery { deptFilter = deptFilter, locFilter = locFilter, form = this };
+            var load = Task.Run(() => query.Load());
+            try { await load; }
+            catch (Exception ex)
             {
-                var data = await Task.Run(() =>
-                {
-                    var results = new List<Dictionary<string, object>>();
-                    var depts   = new List<string>();
-                    var locs    = new List<string>();
-                    using (var conn = new MySqlConnection(connectionString))
-                    {
-                        conn.Open();
-                        // The same condition gates the placeholder here and the parameter at 333,
-                        // so the SQL text and its parameters always stay paired. Null, empty or
-                        // the "All ..." sentinel means no filter. Only fixed fragments are
-                        // interpolated; the filter values go in as parameters.
-                        string deptWhere = (!string.IsNullOrEmpty(deptFilter) && deptFilter != "All Departments") ? "AND department = @dept" : "";
-                        string locWhere  = (!string.IsNullOrEmpty(locFilter)  && locFilter  != "All Locations")  ? "AND location = @loc"   : "";
-                        string query = $@"SELECT user_id, first_name, last_name, middle_name, position,
-                            fingerprint_filename, fingerprint_backup_filename, department, location
-                            FROM users
-                            WHERE status = 'Active'
-                            AND (fingerprint_filename IS NOT NULL OR fingerprint_backup_filename IS NOT NULL)
-                            {deptWhere} {locWhere}
-                            ORDER BY first_name, last_name";
-                        var cmd = new MySqlCommand(query, conn);
-                        if (!string.IsNullOrEmpty(deptFilter) && deptFilter != "All Departments")
-                            cmd.Parameters.AddWithValue("@dept", deptFilter);
-                        if (!string.IsNullOrEmpty(locFilter) && locFilter != "All Locations")
-                            cmd.Parameters.AddWithValue("@loc", locFilter);
-                        var reader = cmd.ExecuteReader();
-                        while (reader.Read())
-                        {
-                            string uid = reader["user_id"].ToString();
-                            string fn  = reader["first_name"].ToString().Trim();
-                            string mn  = reader["middle_name"].ToString().Trim();
-                            string ln  = reader["last_name"].ToString().Trim();
-                            // Produces "LAST, First Middle". For example "Doe", "Jane", "Ann"
-                            // gives "DOE, Jane Ann". An empty middle name leaves a trailing space.
-                            string fullName = ln.ToUpper() + ", " + fn + " " + mn;
-                            string pos = reader["position"].ToString().Trim();
-                            string dep = reader["department"].ToString().Trim();
-                            string loc = reader["location"].ToString().Trim();
-                            string fp1    = reader["fingerprint_filename"].ToString();
-                            string fp2hex = reader["fingerprint_backup_filename"].ToString();
-                            // Department and location lists come from the rows just queried. With
-                            // a filter active, the dropdowns offer only values present in the
-                            // filtered result.
-                            if (!string.IsNullOrEmpty(dep) && !depts.Contains(dep)) depts.Add(dep);
-                            if (!string.IsNullOrEmpty(loc) && !locs.Contains(loc))  locs.Add(loc);
-                            var row = new Dictionary<string, object>
-                            {
-                                { "col_uid",       uid },
-                                { "col_empname",   fullName },
-                                { "col_position",  pos },
-                                { "col_file",      fp1 },
-                                { "col_backup",    fp2hex },
-                                { "col_dept",      dep },
-                                { "col_loc",       loc }
-                            };
-                            results.Add(row);
-                        }
-                    }
-                    return (results, depts, locs);
-                });
-                var (results, depts, locs) = data;
-                this.Invoke((MethodInvoker)(() =>
-                {
-                    if (dgvServerBio.Columns.Count == 0)
-                    {
-                        dgvServerBio.ReadOnly = false;
-                        dgvServerBio.Columns.Add(new DataGridViewCheckBoxColumn { Name = "col_check", HeaderText = "✓", Width = 30, ReadOnly = false });
-                        dgvServerBio.Columns.Add("col_empname",  "Name");
-                        dgvServerBio.Columns.Add("col_position", "Position");
-                        dgvServerBio.Columns.Add("col_file",     "Filename");
-                        dgvServerBio.Columns.Add("col_backup",   "Backup");
-                        dgvServerBio.Columns.Add("col_dept",     "Dept");
-                        dgvServerBio.Columns.Add("col_loc",      "Loc");
-                        dgvServerBio.Columns.Add("col_uid",      "User ID (hidden)");
-                        dgvServerBio.Columns["col_empname"].Width  = 120;
-                        dgvServerBio.Columns["col_position"].Width = 90;
-                        dgvServerBio.Columns["col_file"].Width     = 130;
-                        dgvServerBio.Columns["col_backup"].Width   = 130;
-                        dgvServerBio.Columns["col_dept"].Width     = 110;
-                        dgvServerBio.Columns["col_loc"].Width      = 120;
-                        dgvServerBio.Columns["col_uid"].Visible    = false;
-                        foreach (DataGridViewColumn col in dgvServerBio.Columns)
-                            if (col.Name != "col_check") col.ReadOnly = true;
-                    }
-                    dgvServerBio.Rows.Clear();
-                    foreach (var r in results)
-                    {
-                        // The values follow the column order; the uid goes last into the hidden
-                        // column.
-                        dgvServerBio.Rows.Add(false,
-                            r["col_empname"], r["col_position"], r["col_file"], r["col_backup"],
-                            r["col_dept"],    r["col_loc"],
-                            r["col_uid"]);
-                    }
-                    string deptNow = cmbDeptFilter.SelectedItem?.ToString();
-                    string locNow  = cmbLocFilter.SelectedItem?.ToString();
-                    // Rebuilding the combo items fires SelectedIndexChanged. The flag stops
-                    // CmbDeptFilter_SelectedIndexChanged from starting another load mid-rebuild,
-                    // so it must be cleared at 414 on every path.
-                    _suppressFilterEvents = true;
-                    cmbDeptFilter.Items.Clear();
-                    cmbDeptFilter.Items.Add("All Departments");
-                    var sortedDepts = depts; sortedDepts.Sort();
-                    foreach (var d in sortedDepts) cmbDeptFilter.Items.Add(d);
-                    cmbDeptFilter.Enabled = cmbDeptFilter.Items.Count > 0;
-                    // Restores the previous choice if it is still among the rebuilt items;
-                    // otherwise index 0, the "All" entry.
-                    cmbDeptFilter.SelectedIndex = deptNow != null && cmbDeptFilter.Items.Contains(deptNow) ? cmbDeptFilter.Items.IndexOf(deptNow) : 0;
-                    cmbLocFilter.Items.Clear();
-                    cmbLocFilter.Items.Add("All Locations");
-                    var sortedLocs = locs; sortedLocs.Sort();
-                    foreach (var l in sortedLocs) cmbLocFilter.Items.Add(l);
-                    cmbLocFilter.Enabled = cmbLocFilter.Items.Count > 0;
-                    cmbLocFilter.SelectedIndex = locNow != null && cmbLocFilter.Items.Contains(locNow) ? cmbLocFilter.Items.IndexOf(locNow) : 0;
-                    _suppressFilterEvents = false;
-                    lblServerCount.Text = $"{results.Count} user(s) with bio";
-                    chkSelectAllServer.Checked = false;
-                }));
+                this.Invoke((MethodInvoker)new ServerBioError { ex = ex, query = query }.Report);
+                return;
             }
-            catch (Exception ex) { this.Invoke((MethodInvoker)(() => Log(ex.Message, "LoadServerBioFiles"))); }
+            this.Invoke((MethodInvoker)new ServerBioResult { data = load.Result, query = query }.Apply);
         }
 
         private async void CmbDeptFilter_SelectedIndexChanged(object sender, EventArgs e)

@@ -14,8 +14,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using EVVOLIX.Services;
-using EVVOLIX.Struct;
-using EVVOLIX.Views;
 namespace EVVOLIX
 {
     public partial class MainForm : Form

@@ -43,6 +43,8 @@ namespace EVVOLIX
             }
             // ------------------------------------
 
+            Updater.CleanupOldUpdateFiles();
+
             // Check the Cloud for Updates!
             var updateTask = Updater.CheckForUpdatesAsync();
             // Blocks startup until the update check finishes, so UpdateApplied is final when read
