@@ -295,7 +295,7 @@ namespace EVVOLIX
                         recTime = rawTime;
                     }
 
-                    string photoUrl = $"https://photos.example/uploads/pix/{row["photo"]}";
+                    string photoUrl = $"{ServerBaseUrl}uploads/pix/{row["photo"]}";
                     string username = row["username"]?.ToString() ?? "";
                     string recDate = FormatDbDate(row["date_"]);
 
@@ -550,7 +550,7 @@ namespace EVVOLIX
 
                 using (var content = new System.Net.Http.FormUrlEncodedContent(values))
                 {
-                    var resp = await _httpClient.PostAsync("https://api.example/attendance/api/check_fingerprint", content);
+                    var resp = await _httpClient.PostAsync(ServerBaseUrl + "attendance/api/check_fingerprint", content);
 
                     if (!resp.IsSuccessStatusCode) return false;
 

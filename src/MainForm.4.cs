@@ -462,7 +462,7 @@ namespace EVVOLIX
                         // The local file and the in-memory template are removed only after the API
                         // reports success. On a non-success status the local copy and template are
                         // kept, and the row counts as failed.
-                        var response     = await _httpClient.PostAsync("https://bio-api.example/win_app/api/delete_bio", content);
+                        var response     = await _httpClient.PostAsync(ServerBaseUrl + "win_app/api/delete_bio", content);
                         string responseText = await response.Content.ReadAsStringAsync();
                         if (!response.IsSuccessStatusCode)
                         {

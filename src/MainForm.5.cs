@@ -66,7 +66,7 @@ namespace EVVOLIX
                     if (!IsInBioFolder(localBin))
                         throw new InvalidOperationException("File name resolves outside the bio folder.");
 
-                    string url = $"https://files.example/bio/{filename}";
+                    string url = $"{ServerBaseUrl}bio/{filename}";
                     byte[] data = await _httpClient.GetByteArrayAsync(url);
 
                     // Any name containing "_bup", not only a trailing one, is treated as a backup
@@ -260,7 +260,7 @@ namespace EVVOLIX
                             throw new InvalidOperationException("File name resolves outside the bio folder.");
 
                         byte[] data = await client.GetByteArrayAsync(
-                            $"https://files.example/bio/{filename}");
+                            $"{ServerBaseUrl}bio/{filename}");
 
                         File.WriteAllBytes(localBin, data);
 
@@ -748,7 +748,7 @@ namespace EVVOLIX
             if (result == zkfp.ZKFP_ERR_OK)
             {
                 var bmp = ConvertRawToBitmap(
-                    _fpService.FPBuffer, _fpService.ImgWidth, _fpService.ImgHeight);
+                    fp, _fpService.ImgWidth, _fpService.ImgHeight);
                 pictureBox1.Image = bmp;
                 pictureBoxTK.Image = bmp;
                 log += $"3. Template length: {tmpLen}\n";

@@ -190,6 +190,8 @@ namespace EVVOLIX
         }
 
         private static readonly HttpClient _httpClient = new HttpClient();
+        /// <summary>The program's web server, from App.config; every server path is appended to it.</summary>
+        private static readonly string ServerBaseUrl = System.Configuration.ConfigurationManager.AppSettings["ServerBaseUrl"];
         /// <summary>
         /// The date is fixed when the type is first used, so a session running past midnight keeps
         /// writing to the earlier day's file.

@@ -579,7 +579,7 @@ namespace EVVOLIX
                 using (var content = new FormUrlEncodedContent(values))
                 {
                     HttpResponseMessage resp = await _httpClient.PostAsync(
-                        "https://fingerprint-server.example/win_evvolix/api/upload_fingerprint", content);
+                        ServerBaseUrl + "win_evvolix/api/upload_fingerprint", content);
                     string responseText = await resp.Content.ReadAsStringAsync();
                     if (!resp.IsSuccessStatusCode)
                     {
@@ -700,8 +700,9 @@ namespace EVVOLIX
                     // backup finger share one 10-second window.
                     bool isBackup = fid > BACKUP_ID_OFFSET;
                     int userId = isBackup ? fid - BACKUP_ID_OFFSET : fid;
-                    // The threshold is looked up by template ID (fid), not by the derived user ID.
-                    int dynamicThreshold = _fpService.GetUserThreshold(fid);
+                    // The threshold is looked up by user ID, under which enrollment stores the
+                    // baseline and the low-quality mark, so a backup finger gets its user's.
+                    int dynamicThreshold = _fpService.GetUserThreshold(userId);
 
                     // Outside the Timekeeping tab only the score is shown, and no attendance is
                     // sent.
@@ -712,7 +713,7 @@ namespace EVVOLIX
                         return;
                     }
 
-                    // Attendance is sent only at or above the per-template threshold and outside
+                    // Attendance is sent only at or above the per-user threshold and outside
                     // the repeat window.
                     if (score >= dynamicThreshold)
                     {

@@ -15,7 +15,8 @@ namespace EVVOLIX.Helpers
     {
         public static bool UpdateApplied { get; private set; } = false;
 
-        private const string VersionUrl = "https://updates.example/update_winapp/version.xml";
+        private static readonly string VersionUrl =
+            System.Configuration.ConfigurationManager.AppSettings["ServerBaseUrl"] + "update_winapp/version.xml";
         private static readonly HttpClient Http = new HttpClient();
 
         public static async Task CheckForUpdatesAsync()

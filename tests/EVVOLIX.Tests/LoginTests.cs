@@ -1,0 +1,61 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace EVVOLIX.Tests
+{
+    public class LoginTests
+    {
+        static LoginForm TryLogin(string username, string password)
+        {
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            Boxes.Start();
+            var form = new LoginForm();
+            form.Show();
+            Ui.Get<TextBox>(form, "txtUsername").Text = username;
+            Ui.Get<TextBox>(form, "txtPassword").Text = password;
+            Ui.Click(form, "BtnLogin_Click");
+            Ui.PumpUntil(() => Ui.Get<Button>(form, "btnLogin").Enabled);
+            return form;
+        }
+
+        [Fact]
+        public void LoginWithUsersAndScmUserRowsSetsTheSession()
+        {
+            TestDb.Reset();
+            Db.Execute("INSERT INTO users (id, username, password, name, location) VALUES (7, 'EMP-7', 'secret', 'Ana Cruz', 3)");
+            Db.Execute("INSERT INTO scm_user (employee_no, User_rights) VALUES ('EMP-7', 14)");
+
+            using (var form = TryLogin("emp-7", "secret"))
+            {
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+                Assert.True(Boxes.Any("Welcome, Ana Cruz!"));
+                Assert.Equal(7, Session.user_id);
+                Assert.Equal(3, Session.location);
+                Assert.Equal("EMP-7", Session.username);
+                Assert.Equal(14, Session.user_rights);
+                // Only rights 4 is admin; 14 still opens the Registration tab.
+                Assert.False(Session.IsAdmin);
+            }
+        }
+
+        [Fact]
+        public void WrongPasswordOrNoScmUserRowIsRefused()
+        {
+            TestDb.Reset();
+            Session.LoggedIn = false;
+            Db.Execute("INSERT INTO users (id, username, password, name) VALUES (8, 'EMP-8', 'secret', 'Ben')");
+            Db.Execute("INSERT INTO scm_user (employee_no, User_rights) VALUES ('EMP-8', 4)");
+            Db.Execute("INSERT INTO users (id, username, password, name) VALUES (9, 'EMP-9', 'secret', 'Cy')");
+
+            foreach (var (user, password) in new[] { ("EMP-8", "wrong"), ("EMP-9", "secret"), ("NOBODY", "secret") })
+                using (var form = TryLogin(user, password))
+                {
+                    Assert.NotEqual(DialogResult.OK, form.DialogResult);
+                    Assert.True(Boxes.Any("Invalid username or password."));
+                    Assert.False(Session.LoggedIn);
+                }
+        }
+    }
+}
