@@ -168,6 +168,25 @@ namespace EVVOLIX.Tests
         public static void WaitTaken() => Ui.PumpUntil(() => !Directory.Exists(Dir) || Directory.GetFiles(Dir).Length == 0);
     }
 
+    /// <summary>The web server replacement (stubs/server), started once in this process at ServerBaseUrl.</summary>
+    static class TestServer
+    {
+        public static readonly string Root = Path.Combine(Path.GetTempPath(), "evvolix-server-" + Guid.NewGuid().ToString("N"));
+        static EVVOLIX.Server.BioServer _server;
+
+        public static string File(string relative) => Path.Combine(Root, relative);
+
+        /// <summary>Starts the server when needed and empties its folder.</summary>
+        public static void Reset()
+        {
+            if (Directory.Exists(Root)) Directory.Delete(Root, true);
+            foreach (var dir in new[] { "bio", "uploads/pix", "update_winapp" }) Directory.CreateDirectory(File(dir));
+            if (_server != null) return;
+            _server = new EVVOLIX.Server.BioServer(ConfigurationManager.AppSettings["ServerBaseUrl"], Root);
+            _server.Start();
+        }
+    }
+
     /// <summary>
     /// A logged-in main window, started as Program starts it (Show runs its startup sequence against
     /// the scanner stand-in), over a clean database, bio folder and scanner folder.
@@ -183,6 +202,7 @@ namespace EVVOLIX.Tests
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             Boxes.Start();
             TestDb.Reset();
+            TestServer.Reset();
             foreach (var dir in new[] { Bio, Finger.Dir, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "logs") })
                 if (Directory.Exists(dir)) Directory.Delete(dir, true);
             if (scanner) Directory.CreateDirectory(Finger.Dir);
