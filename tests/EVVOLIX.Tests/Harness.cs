@@ -50,10 +50,16 @@ namespace EVVOLIX.Tests
             var end = DateTime.Now.AddMilliseconds(timeoutMs);
             while (!done())
             {
-                if (DateTime.Now > end) throw new TimeoutException("Condition not met in time. Message boxes: " + string.Join(" | ", Boxes.Shown));
+                if (DateTime.Now > end) throw new TimeoutException("Condition not met in time. Message boxes: " + string.Join(" | ", Boxes.Shown) + " Logs: " + Logs());
                 Application.DoEvents();
                 Thread.Sleep(15);
             }
+        }
+
+        static string Logs()
+        {
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "logs");
+            return Directory.Exists(dir) ? string.Join("", Directory.GetFiles(dir).Select(File.ReadAllText)) : "";
         }
 
         public static void Pump(int ms) { var end = DateTime.Now.AddMilliseconds(ms); PumpUntil(() => DateTime.Now > end); }

@@ -1,0 +1,98 @@
+using System.IO;
+using System.Windows.Forms;
+using Xunit;
+
+namespace EVVOLIX.Tests
+{
+    public class RegistrationTests
+    {
+        /// <summary>Picks the user in Registration, presses Register and gives five presses.</summary>
+        static void Enroll(App app, string search, byte[] first, byte[] rest)
+        {
+            app.Tab("BtnTabRegistration");
+            Ui.Await(app.Form, "SearchUsers", search);
+            Ui.Click(app.Form, "BtnCapture");
+            for (int i = 1; i <= 5; i++)
+            {
+                Finger.Press(i == 1 ? first : rest);
+                if (i < 5) Ui.PumpUntil(() => app.Status.StartsWith($"Capture {i}/5"));
+            }
+            Ui.PumpUntil(() => app.Status.StartsWith("Enrolled"));
+        }
+
+        [Fact]
+        public void EnrollmentSavesMatchesAndUploadsTheFinger()
+        {
+            using (var app = new App(before: () => TestDb.Employee(42, "EMP-42", "Dana Reyes")))
+            {
+                Enroll(app, "EMP-42", Finger.Image(42), Finger.Image(42, noiseSeed: 2));
+                Assert.Equal("Enrolled successfully! User ID: 42", app.Status);
+                Assert.True(File.Exists(Path.Combine(App.Bio, "42.bin")));
+                Ui.PumpUntil(() => TestDb.Count("SELECT COUNT(*) FROM fingerprints WHERE uid = 42 AND filename = '42.bin'") == 1);
+                Ui.PumpUntil(() => Directory.GetFiles(App.Bio, "temp_*").Length == 0);
+                Assert.Equal(File.ReadAllBytes(Path.Combine(App.Bio, "42.bin")), File.ReadAllBytes(TestServer.File("bio/42.bin")));
+
+                // The matcher knows the finger; the repeat guard counts the enrollment as a scan.
+                app.Tab("BtnTabTimekeeping");
+                Finger.Press(Finger.Image(42, noiseSeed: 3));
+                Ui.PumpUntil(() => app.Status == "User 42 already scanned. Wait 10 seconds.");
+            }
+        }
+
+        [Fact]
+        public void ADifferentFingerIsNotCountedAsACapture()
+        {
+            using (var app = new App(before: () => TestDb.Employee(42, "EMP-42", "Dana Reyes")))
+            {
+                app.Tab("BtnTabRegistration");
+                Ui.Await(app.Form, "SearchUsers", "EMP-42");
+                Ui.Click(app.Form, "BtnCapture");
+                Finger.Press(Finger.Image(42));
+                Ui.PumpUntil(() => app.Status.StartsWith("Capture 1/5"));
+                Finger.Press(Finger.Image(7));
+                Ui.PumpUntil(() => app.Status.StartsWith("Different finger detected!"));
+                Assert.Equal(1, Ui.Get<int>(app.Form, "_registerCount"));
+            }
+        }
+
+        [Fact]
+        public void AWeakUsersBackupFingerGetsTheUsersLoweredThreshold()
+        {
+            using (var app = new App(before: () => TestDb.Employee(42, "EMP-42", "Dana Reyes")))
+            {
+                Boxes.Answer = DialogResult.No;
+                Enroll(app, "EMP-42", Finger.Image(42), Finger.Image(42, shift: 20));
+                Assert.Contains("weak finger — threshold lowered to 350", app.Status);
+                Ui.PumpUntil(() => Boxes.Any("Weak fingerprint detected."));
+
+                // A backup template for the same user, loaded as the program loads bio/ files.
+                Ui.Click(app.Form, "BtnStopScan");
+                File.WriteAllBytes(Path.Combine(App.Bio, "42_bup.bin"), Finger.Template(Finger.Image(77)));
+                Ui.Call(app.Form, "LoadBioTemplates");
+                Ui.Click(app.Form, "BtnStartScan");
+
+                // Outside Timekeeping a scan shows its score against the threshold.
+                Finger.Press(Finger.Image(77, shift: 24));
+                Ui.PumpUntil(() => app.Status.StartsWith("Score"));
+                Assert.EndsWith(" / 350 — MATCH", app.Status);
+            }
+        }
+
+        [Fact]
+        public void TestShowsTheFingerItCaptured()
+        {
+            using (var app = new App())
+            {
+                Ui.Click(app.Form, "BtnStopScan");
+                var image = Finger.Image(5);
+                Finger.Press(image);
+                Ui.Click(app.Form, "BtnTest");
+                Assert.True(Boxes.Any("Fingerprint image shown in preview"));
+
+                var preview = (System.Drawing.Bitmap)Ui.Get<PictureBox>(app.Form, "pictureBox1").Image;
+                foreach (var (x, y) in new[] { (0, 0), (100, 37), (255, 255) })
+                    Assert.Equal(image[y * Finger.Size + x], preview.GetPixel(x, y).R);
+            }
+        }
+    }
+}
