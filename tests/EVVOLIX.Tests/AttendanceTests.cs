@@ -7,7 +7,7 @@ namespace EVVOLIX.Tests
     public class AttendanceTests
     {
         [Fact]
-        public void AFingerOnTheScannerRecordsTimeInThenTimeOut()
+        public void AFingerOnTheScannerRecordsTimeInThenTimeOut() => Ui.Run(() =>
         {
             var finger = Finger.Image(42);
             using (var app = new App(before: () =>
@@ -34,17 +34,15 @@ namespace EVVOLIX.Tests
                 Ui.PumpUntil(() => app.Status.Contains("No match"));
                 Assert.Equal(1, TestDb.Count("SELECT COUNT(*) FROM hr_tkh"));
             }
-        }
+        });
     }
-}
 
-namespace EVVOLIX.Tests
-{
     /// <summary>The rules SendAttendance applies to a matched user before and after it writes.</summary>
-    public class AttendanceRuleTests : IDisposable
+    public class AttendanceRuleTests
     {
-        readonly App _app = new App();
-        public void Dispose() => _app.Dispose();
+        App _app;
+
+        void Rules(Action body) => Ui.Run(() => { using (_app = new App()) body(); });
 
         string Scan(int userId)
         {
@@ -55,7 +53,7 @@ namespace EVVOLIX.Tests
         static int Punches(int userId) => TestDb.Count("SELECT COUNT(*) FROM hr_tkh WHERE employee = @userId", new { userId });
 
         [Fact]
-        public void BlockedScansWriteNothing()
+        public void BlockedScansWriteNothing() => Rules(() =>
         {
             Db.Execute("INSERT INTO users (id, username, name) VALUES (1, 'NOBODY', 'No Record')");
             TestDb.Employee(2, "EMP-2", "Not TI", empno: "EMP-2");
@@ -71,10 +69,10 @@ namespace EVVOLIX.Tests
             Assert.Contains("No schedule found", Scan(4));
             Assert.Contains("You must time in at North Branch", Scan(6));
             Assert.Equal(0, TestDb.Count("SELECT COUNT(*) FROM hr_tkh"));
-        }
+        });
 
         [Fact]
-        public void AnOjtIsScheduledFromHrOjtCom()
+        public void AnOjtIsScheduledFromHrOjtCom() => Rules(() =>
         {
             Db.Execute("INSERT INTO users (id, username, name, location) VALUES (9, 'OJT-9', 'Trainee', 1)");
             long ojt = Db.Insert("INSERT INTO hr_mf_ojt (userid) VALUES (9)");
@@ -84,10 +82,10 @@ namespace EVVOLIX.Tests
             var row = Db.QueryOne("SELECT sked_in, sked_out, in_out FROM hr_tkh WHERE employee = 9");
             Assert.Equal(1, Convert.ToInt32(row["sked_in"]));
             Assert.Equal(1700, Convert.ToInt32(row["sked_out"]));
-        }
+        });
 
         [Fact]
-        public void HoldsLetTheTimeInThroughAndBlockTheTimeOut()
+        public void HoldsLetTheTimeInThroughAndBlockTheTimeOut() => Rules(() =>
         {
             Db.Execute("INSERT INTO users (id, username, name) VALUES (50, 'SUP', 'Sam Supervisor')");
             TestDb.Employee(42, "EMP-42", "Auto Held");
@@ -103,10 +101,10 @@ namespace EVVOLIX.Tests
             Assert.Contains("TIME IN", Scan(43));
             Assert.Contains("Admin Hold.\nPlease contact Sam Supervisor", Scan(43));
             Assert.Equal(1, Punches(43));
-        }
+        });
 
         [Fact]
-        public void UndoneWorkAsksBeforeTheTimeOut()
+        public void UndoneWorkAsksBeforeTheTimeOut() => Rules(() =>
         {
             TestDb.Employee(42, "EMP-42", "Operator");
             Db.Execute("INSERT INTO production_team (id, userid) VALUES (3, 42)");
@@ -116,16 +114,16 @@ namespace EVVOLIX.Tests
 
             Boxes.Answer = System.Windows.Forms.DialogResult.No;
             Scan(42);
-            Assert.True(Boxes.Any("1 Undone SS Found."));
+            Assert.Contains("1 Undone SS Found.", Boxes.All);
             Assert.Equal(1, Punches(42));
 
             Boxes.Answer = System.Windows.Forms.DialogResult.Yes;
             Assert.Contains("TIME OUT", Scan(42));
             Assert.Equal(1, TestDb.Count("SELECT COUNT(*) FROM hr_tkh WHERE employee = 42 AND in_out = 1"));
-        }
+        });
 
         [Fact]
-        public void AnUnreceivedMemoBlocksTheTimeOut()
+        public void AnUnreceivedMemoBlocksTheTimeOut() => Rules(() =>
         {
             TestDb.Employee(42, "EMP-42", "Reader");
             long memo = Db.Insert("INSERT INTO memoh (edate_, fin, approved_by) VALUES (@d, 1, 1)", new { d = TestDb.Today });
@@ -136,10 +134,10 @@ namespace EVVOLIX.Tests
             Assert.Equal(1, Punches(42));
             Db.Execute("UPDATE memod SET received = 1");
             Assert.Contains("TIME OUT", Scan(42));
-        }
+        });
 
         [Fact]
-        public void ATimeInAnHourPastTheScheduleIsFlagged()
+        public void ATimeInAnHourPastTheScheduleIsFlagged() => Rules(() =>
         {
             TestDb.Employee(42, "EMP-42", "Late Comer", tIn: 1);
             string status = Scan(42);
@@ -148,6 +146,6 @@ namespace EVVOLIX.Tests
             Assert.Equal(late > 60 ? 1 : 0, TestDb.Count("SELECT nfs FROM hr_tkh WHERE employee = 42"));
             Assert.Equal(late > 60, status.Contains("NOT FOLLOWING SCHEDULE"));
             Assert.Equal(late > 9, status.Contains($"Late: {late} min(s)"));
-        }
+        });
     }
 }

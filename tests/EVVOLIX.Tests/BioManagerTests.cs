@@ -25,7 +25,7 @@ namespace EVVOLIX.Tests
         static string[] Items(ComboBox combo) => combo.Items.Cast<object>().Select(o => o.ToString()).ToArray();
 
         [Fact]
-        public void TheServerListShowsFingerprintsAndFiltersByDepartmentAndLocation()
+        public void TheServerListShowsFingerprintsAndFiltersByDepartmentAndLocation() => Ui.Run(() =>
         {
             using (var app = new App(before: SeedServerList))
             {
@@ -64,10 +64,10 @@ namespace EVVOLIX.Tests
                 Ui.Get<TextBox>(app.Form, "txtServerSearch").Text = "bup";
                 Assert.Equal(new[] { "10_bup.bin" }, Rows(grid, "col_file"));
             }
-        }
+        });
 
         [Fact]
-        public void TheLocalListNamesFilesByTheServerListsUsers()
+        public void TheLocalListNamesFilesByTheServerListsUsers() => Ui.Run(() =>
         {
             using (var app = new App(before: SeedServerList))
             {
@@ -85,10 +85,10 @@ namespace EVVOLIX.Tests
                 Assert.Equal("EMP-10 - Ana [BUP]", byName["10_bup.bin"]);
                 Assert.Equal("99.bin", byName["99.bin"]);
             }
-        }
+        });
 
         [Fact]
-        public void AFailedServerLoadIsReportedAndLogged()
+        public void AFailedServerLoadIsReportedAndLogged() => Ui.Run(() =>
         {
             using (var app = new App())
             {
@@ -102,6 +102,6 @@ namespace EVVOLIX.Tests
                 string log = Directory.GetFiles(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "logs")).Single();
                 Assert.Contains("[LoadServerBioFiles]", File.ReadAllText(log));
             }
-        }
+        });
     }
 }

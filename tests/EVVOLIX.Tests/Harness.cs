@@ -64,6 +64,50 @@ namespace EVVOLIX.Tests
 
         public static void Pump(int ms) { var end = DateTime.Now.AddMilliseconds(ms); PumpUntil(() => DateTime.Now > end); }
 
+        static readonly System.Collections.Concurrent.BlockingCollection<Action> Work = new System.Collections.Concurrent.BlockingCollection<Action>();
+        static Thread _uiThread;
+
+        /// <summary>
+        /// Runs a test body on the one UI thread that every test's windows live on, with the
+        /// WinForms synchronization context the program's awaits return through.
+        /// </summary>
+        public static void Run(Action body)
+        {
+            lock (Work)
+                if (_uiThread == null)
+                {
+                    _uiThread = new Thread(() => { foreach (var work in Work.GetConsumingEnumerable()) work(); }) { IsBackground = true };
+                    _uiThread.SetApartmentState(ApartmentState.STA);
+                    _uiThread.Start();
+                }
+            Exception failure = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                Work.Add(() =>
+                {
+                    SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                    try { body(); }
+                    catch (Exception ex) { failure = ex; }
+                    finally { done.Set(); }
+                });
+                done.Wait();
+            }
+            if (failure != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
+        }
+
+        /// <summary>
+        /// Application.Exit leaves a quit message that would end the next modal loop (a message
+        /// box) at once: a loop of its own takes it, or stops itself when there is none.
+        /// </summary>
+        public static void TakeQuitMessage()
+        {
+            var stop = new System.Windows.Forms.Timer { Interval = 300 };
+            stop.Tick += (s, e) => { stop.Stop(); Application.ExitThread(); };
+            stop.Start();
+            Application.Run();
+            stop.Stop();
+        }
+
         public static string Text(object form, string control) => Get<Control>(form, control).Text;
     }
 
@@ -72,7 +116,7 @@ namespace EVVOLIX.Tests
     {
         public static readonly List<string> Shown = new List<string>();
         public static DialogResult Answer = DialogResult.Yes;
-        static System.Windows.Forms.Timer _timer;
+        [ThreadStatic] static System.Windows.Forms.Timer _timer;
 
         public static void Start(DialogResult answer = DialogResult.Yes)
         {
@@ -95,6 +139,8 @@ namespace EVVOLIX.Tests
         }
 
         public static bool Any(string part) { lock (Shown) return Shown.Any(s => s.Contains(part)); }
+
+        public static string All { get { lock (Shown) return string.Join("\n---\n", Shown); } }
     }
 
     /// <summary>The test database (db/schema.sql, reached through the program's Db class).</summary>
@@ -201,11 +247,9 @@ namespace EVVOLIX.Tests
     {
         public static string Bio => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "bio");
         public readonly MainForm Form;
-        readonly SynchronizationContext _previous = SynchronizationContext.Current;
 
         public App(int rights = 4, int location = 1, bool scanner = true, Action before = null)
         {
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             Boxes.Start();
             TestDb.Reset();
             TestServer.Reset();
@@ -233,7 +277,6 @@ namespace EVVOLIX.Tests
         {
             Scanner.Cleanup();
             Form.Dispose();
-            SynchronizationContext.SetSynchronizationContext(_previous);
         }
     }
 }

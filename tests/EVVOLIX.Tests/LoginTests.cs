@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -9,7 +8,6 @@ namespace EVVOLIX.Tests
     {
         static LoginForm TryLogin(string username, string password)
         {
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             Boxes.Start();
             var form = new LoginForm();
             form.Show();
@@ -21,7 +19,7 @@ namespace EVVOLIX.Tests
         }
 
         [Fact]
-        public void LoginWithUsersAndScmUserRowsSetsTheSession()
+        public void LoginWithUsersAndScmUserRowsSetsTheSession() => Ui.Run(() =>
         {
             TestDb.Reset();
             Db.Execute("INSERT INTO users (id, username, password, name, location) VALUES (7, 'EMP-7', 'secret', 'Ana Cruz', 3)");
@@ -30,7 +28,7 @@ namespace EVVOLIX.Tests
             using (var form = TryLogin("emp-7", "secret"))
             {
                 Assert.Equal(DialogResult.OK, form.DialogResult);
-                Assert.True(Boxes.Any("Welcome, Ana Cruz!"));
+                Assert.Contains("Welcome, Ana Cruz!", Boxes.All);
                 Assert.Equal(7, Session.user_id);
                 Assert.Equal(3, Session.location);
                 Assert.Equal("EMP-7", Session.username);
@@ -38,10 +36,10 @@ namespace EVVOLIX.Tests
                 // Only rights 4 is admin; 14 still opens the Registration tab.
                 Assert.False(Session.IsAdmin);
             }
-        }
+        });
 
         [Fact]
-        public void WrongPasswordOrNoScmUserRowIsRefused()
+        public void WrongPasswordOrNoScmUserRowIsRefused() => Ui.Run(() =>
         {
             TestDb.Reset();
             Session.LoggedIn = false;
@@ -53,9 +51,9 @@ namespace EVVOLIX.Tests
                 using (var form = TryLogin(user, password))
                 {
                     Assert.NotEqual(DialogResult.OK, form.DialogResult);
-                    Assert.True(Boxes.Any("Invalid username or password."));
+                    Assert.Contains("Invalid username or password.", Boxes.All);
                     Assert.False(Session.LoggedIn);
                 }
-        }
+        });
     }
 }

@@ -21,7 +21,7 @@ namespace EVVOLIX.Tests
         }
 
         [Fact]
-        public void EnrollmentSavesMatchesAndUploadsTheFinger()
+        public void EnrollmentSavesMatchesAndUploadsTheFinger() => Ui.Run(() =>
         {
             using (var app = new App(before: () => TestDb.Employee(42, "EMP-42", "Dana Reyes")))
             {
@@ -37,10 +37,10 @@ namespace EVVOLIX.Tests
                 Finger.Press(Finger.Image(42, noiseSeed: 3));
                 Ui.PumpUntil(() => app.Status == "User 42 already scanned. Wait 10 seconds.");
             }
-        }
+        });
 
         [Fact]
-        public void ADifferentFingerIsNotCountedAsACapture()
+        public void ADifferentFingerIsNotCountedAsACapture() => Ui.Run(() =>
         {
             using (var app = new App(before: () => TestDb.Employee(42, "EMP-42", "Dana Reyes")))
             {
@@ -53,10 +53,10 @@ namespace EVVOLIX.Tests
                 Ui.PumpUntil(() => app.Status.StartsWith("Different finger detected!"));
                 Assert.Equal(1, Ui.Get<int>(app.Form, "_registerCount"));
             }
-        }
+        });
 
         [Fact]
-        public void AWeakUsersBackupFingerGetsTheUsersLoweredThreshold()
+        public void AWeakUsersBackupFingerGetsTheUsersLoweredThreshold() => Ui.Run(() =>
         {
             using (var app = new App(before: () => TestDb.Employee(42, "EMP-42", "Dana Reyes")))
             {
@@ -76,10 +76,10 @@ namespace EVVOLIX.Tests
                 Ui.PumpUntil(() => app.Status.StartsWith("Score"));
                 Assert.EndsWith(" / 350 — MATCH", app.Status);
             }
-        }
+        });
 
         [Fact]
-        public void TestShowsTheFingerItCaptured()
+        public void TestShowsTheFingerItCaptured() => Ui.Run(() =>
         {
             using (var app = new App())
             {
@@ -87,12 +87,12 @@ namespace EVVOLIX.Tests
                 var image = Finger.Image(5);
                 Finger.Press(image);
                 Ui.Click(app.Form, "BtnTest");
-                Assert.True(Boxes.Any("Fingerprint image shown in preview"));
+                Assert.Contains("Fingerprint image shown in preview", Boxes.All);
 
                 var preview = (System.Drawing.Bitmap)Ui.Get<PictureBox>(app.Form, "pictureBox1").Image;
                 foreach (var (x, y) in new[] { (0, 0), (100, 37), (255, 255) })
                     Assert.Equal(image[y * Finger.Size + x], preview.GetPixel(x, y).R);
             }
-        }
+        });
     }
 }
