@@ -26,9 +26,6 @@ namespace EVVOLIX.Tests
             return (T)(field != null ? field.GetValue(instance) : type.GetProperty(name, All).GetValue(instance));
         }
 
-        public static void Set(object target, string name, object value) =>
-            target.GetType().GetField(name, All).SetValue(target, value);
-
         public static object Call(object target, string name, params object[] args)
         {
             var type = target as Type ?? target.GetType();
@@ -61,8 +58,6 @@ namespace EVVOLIX.Tests
             string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "logs");
             return Directory.Exists(dir) ? string.Join("", Directory.GetFiles(dir).Select(File.ReadAllText)) : "";
         }
-
-        public static void Pump(int ms) { var end = DateTime.Now.AddMilliseconds(ms); PumpUntil(() => DateTime.Now > end); }
 
         static readonly System.Collections.Concurrent.BlockingCollection<Action> Work = new System.Collections.Concurrent.BlockingCollection<Action>();
         static Thread _uiThread;
@@ -216,8 +211,6 @@ namespace EVVOLIX.Tests
             Assert.Equal(0, libzkfpcsharp.zkfp2.AcquireFingerprint(libzkfpcsharp.zkfp2.OpenDevice(0), new byte[Size * Size], template, ref size));
             return template;
         }
-
-        public static void WaitTaken() => Ui.PumpUntil(() => !Directory.Exists(Dir) || Directory.GetFiles(Dir).Length == 0);
     }
 
     /// <summary>The web server replacement (stubs/server), started once in this process at ServerBaseUrl.</summary>
