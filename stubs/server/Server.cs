@@ -129,12 +129,7 @@ namespace EVVOLIX.Server
             bool allowed = Array.Exists(FileFolders, p => path.StartsWith(p))
                 && file.StartsWith(_root + Path.DirectorySeparatorChar);
             if (!allowed || !File.Exists(file)) { Reply(ctx, 404, "{\"error\":\"not found\"}"); return; }
-            byte[] data = File.ReadAllBytes(file);
-            ctx.Response.StatusCode = 200;
-            ctx.Response.ContentType = "application/octet-stream";
-            ctx.Response.ContentLength64 = data.Length;
-            ctx.Response.OutputStream.Write(data, 0, data.Length);
-            ctx.Response.Close();
+            Send(ctx, 200, "application/octet-stream", File.ReadAllBytes(file));
         }
 
         int Execute(string sql, int uid, string filename)
@@ -168,11 +163,13 @@ namespace EVVOLIX.Server
 
         static string Json(string s) => "\"" + s.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
 
-        static void Reply(HttpListenerContext ctx, int status, string json)
+        static void Reply(HttpListenerContext ctx, int status, string json) =>
+            Send(ctx, status, "application/json", Encoding.UTF8.GetBytes(json));
+
+        static void Send(HttpListenerContext ctx, int status, string contentType, byte[] data)
         {
-            byte[] data = Encoding.UTF8.GetBytes(json);
             ctx.Response.StatusCode = status;
-            ctx.Response.ContentType = "application/json";
+            ctx.Response.ContentType = contentType;
             ctx.Response.ContentLength64 = data.Length;
             ctx.Response.OutputStream.Write(data, 0, data.Length);
             ctx.Response.Close();

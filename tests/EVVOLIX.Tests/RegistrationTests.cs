@@ -6,12 +6,18 @@ namespace EVVOLIX.Tests
 {
     public class RegistrationTests
     {
-        /// <summary>Picks the user in Registration, presses Register and gives five presses.</summary>
-        static void Enroll(App app, string search, byte[] first, byte[] rest)
+        /// <summary>Picks the user in Registration and presses Register.</summary>
+        static void StartEnrollment(App app, string search)
         {
             app.Tab("BtnTabRegistration");
             Ui.Await(app.Form, "SearchUsers", search);
             Ui.Click(app.Form, "BtnCapture");
+        }
+
+        /// <summary>Starts the enrollment and gives five presses.</summary>
+        static void Enroll(App app, string search, byte[] first, byte[] rest)
+        {
+            StartEnrollment(app, search);
             for (int i = 1; i <= 5; i++)
             {
                 Finger.Press(i == 1 ? first : rest);
@@ -44,9 +50,7 @@ namespace EVVOLIX.Tests
         {
             using (var app = new App(before: () => TestDb.Employee(42, "EMP-42", "Dana Reyes")))
             {
-                app.Tab("BtnTabRegistration");
-                Ui.Await(app.Form, "SearchUsers", "EMP-42");
-                Ui.Click(app.Form, "BtnCapture");
+                StartEnrollment(app, "EMP-42");
                 Finger.Press(Finger.Image(42));
                 Ui.PumpUntil(() => app.Status.StartsWith("Capture 1/5"));
                 Finger.Press(Finger.Image(7));

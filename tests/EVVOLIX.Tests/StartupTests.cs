@@ -18,7 +18,7 @@ namespace EVVOLIX.Tests
             string setup = Path.Combine(Base, "Drivers", "setup.exe");
             Boxes.Start();
             Assert.True(DriverChecker.IsSdkAvailable());
-                Assert.Empty(Boxes.Shown);
+            Assert.Empty(Boxes.Shown);
 
             File.Move(dll, aside);
             try
