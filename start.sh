@@ -13,5 +13,9 @@ mkdir -p "$out/scanner" "$www/bio" "$www/uploads/pix" "$www/update_winapp"
 mono stubs/server/bin/Debug/net48/EVVOLIX.Server.exe http://127.0.0.1:18080/ "$www" &
 server=$!
 trap 'kill $server 2>/dev/null' EXIT
-export PATH="$PWD/stubs/host:$PATH" MONO_IOMAP=all
-cd "$out" && mono EVVOLIX.exe
+export PATH="$PWD/stubs/host:$PATH" MONO_IOMAP=all ALSA_CONFIG_PATH="/usr/share/alsa/alsa.conf:$PWD/stubs/host/asound.conf"
+cd "$out"
+mono "$PWD/EVVOLIX.exe"
+# An update restarts the program as a new process: the server replacement stays up while a
+# program from this folder runs.
+while pgrep -f "$PWD/EVVOLIX.exe" >/dev/null; do sleep 2; done
