@@ -46,6 +46,7 @@ namespace EVVOLIX
             path.AddArc(0, panelCard.Height - r, r, r, 90, 90);
             path.CloseAllFigures();
             panelCard.Region = new Region(path);
+            path.Dispose();
         }
 
         // Rounded input panels
@@ -63,6 +64,7 @@ namespace EVVOLIX
              90, 90);
             path.CloseAllFigures();
             p.Region = new Region(path);
+            path.Dispose();
         }
 
         // Close
@@ -117,7 +119,7 @@ namespace EVVOLIX
         private void LoginForm_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Escape) Application.Exit();
-            if (e.KeyCode == Keys.Return) BtnLogin_Click(this, EventArgs.Empty);
+            if (e.KeyCode == Keys.Return && btnLogin.Enabled) BtnLogin_Click(this, EventArgs.Empty);
 
         }
         #endregion
@@ -141,6 +143,7 @@ namespace EVVOLIX
                         var cmd = new MySqlCommand(query, conn);
                         cmd.Parameters.AddWithValue("@username", username);
 
+                        using (cmd)
                         using (var reader = cmd.ExecuteReader())
                         {
                             // Result set 1 — users
@@ -148,16 +151,16 @@ namespace EVVOLIX
                             { ShowError("Invalid username or password."); return false; }
 
                             string dbPassword = reader["password"]?.ToString();
-                            int uid = Convert.ToInt32(reader["id"] ?? 0);
+                            int uid = Convert.ToInt32(reader["id"] is DBNull ? 0 : reader["id"]);
                             string name = reader["name"]?.ToString() ?? "";
-                            int location = Convert.ToInt32(reader["location"] ?? 0);
+                            int location = Convert.ToInt32(reader["location"] is DBNull ? 0 : reader["location"]);
 
                             // Result set 2 — scm_user
                             reader.NextResult();
                             bool scmFound = reader.Read();
                             string scmUsername = scmFound ? (reader["employee_no"]?.ToString() ?? "") : "";
-                            bool isAdmin = scmFound && Convert.ToInt32(reader["User_rights"] ?? 0) == 4;
-                            int rights = scmFound ? Convert.ToInt32(reader["User_rights"] ?? 0) : 0;
+                            bool isAdmin = scmFound && Convert.ToInt32(reader["User_rights"] is DBNull ? 0 : reader["User_rights"]) == 4;
+                            int rights = scmFound ? Convert.ToInt32(reader["User_rights"] is DBNull ? 0 : reader["User_rights"]) : 0;
 
                             if (!scmFound || dbPassword != password)
                             { ShowError("Invalid username or password."); return false; }

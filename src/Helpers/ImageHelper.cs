@@ -17,7 +17,9 @@ namespace EVVOLIX.Helpers
                 new Rectangle(0, 0, width, height),
                 ImageLockMode.WriteOnly,
                 PixelFormat.Format8bppIndexed);
-            Marshal.Copy(imageBuffer, 0, bmpData.Scan0, imageBuffer.Length);
+            // Rows are copied one at a time, because Stride is padded to a multiple of 4 bytes.
+            for (int y = 0; y < height; y++)
+                Marshal.Copy(imageBuffer, y * width, bmpData.Scan0 + y * bmpData.Stride, width);
             bmp.UnlockBits(bmpData);
             return bmp;
         }

@@ -71,15 +71,20 @@ namespace EVVOLIX.Helpers
         private static async Task DownloadAndInstall(string zipUrl)
         {
             LoadingForm loader = null;
+            var loaderReady = new ManualResetEventSlim();
 
             Thread uiThread = new Thread(() =>
             {
                 loader = new LoadingForm();
+                loader.HandleCreated += (s, e) => loaderReady.Set();
                 Application.Run(loader);
             });
 
             uiThread.SetApartmentState(ApartmentState.STA);
             uiThread.Start();
+            // The loader is used only once its window exists, so SetStatus and CloseForm reach it
+            // through Invoke on its own thread.
+            loaderReady.Wait();
 
             try
             {

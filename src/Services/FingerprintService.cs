@@ -62,7 +62,7 @@ namespace EVVOLIX.Services
 
             DeviceHandle = zkfp2.OpenDevice(0);
             if (DeviceHandle == IntPtr.Zero)
-            { message = "OpenDevice failed."; return false; }
+            { zkfp2.Terminate(); message = "OpenDevice failed."; return false; }
 
             DbHandle = zkfp2.DBInit();
             if (DbHandle == IntPtr.Zero)

@@ -36,6 +36,16 @@ namespace EVVOLIX.Tests
                 // Only rights 4 is admin; 14 still opens the Registration tab.
                 Assert.False(Session.IsAdmin);
             }
+
+            // A NULL location or rights reads as 0.
+            Db.Execute("INSERT INTO users (id, username, password, name, location) VALUES (8, 'EMP-8', 'secret', 'Ben', NULL)");
+            Db.Execute("INSERT INTO scm_user (employee_no, User_rights) VALUES ('EMP-8', NULL)");
+            using (var form = TryLogin("EMP-8", "secret"))
+            {
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+                Assert.Equal(0, Session.location);
+                Assert.Equal(0, Session.user_rights);
+            }
         });
 
         [Fact]
