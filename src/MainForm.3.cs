@@ -388,6 +388,9 @@ namespace EVVOLIX
                 dataGridView1.Invoke((MethodInvoker)(() =>
                 {
                     dataGridView1.SuspendLayout();
+                    // The photos of the rows being replaced are released before the rows go.
+                    foreach (DataGridViewRow row in dataGridView1.Rows)
+                        foreach (DataGridViewCell cell in row.Cells) (cell.Value as Image)?.Dispose();
                     dataGridView1.Columns.Clear();
                     dataGridView1.Rows.Clear();
 

@@ -111,7 +111,7 @@ namespace EVVOLIX
             var btn = (Button)sender;
             var g   = e.Graphics;
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-            var iconColor = btn.BackColor.R > 20
+            var iconColor = btn.BackColor != Color.Transparent && btn.BackColor.R > 20
                 ? Color.FromArgb(82, 130, 255)
                 : Color.FromArgb(100, 112, 148);
             using (var pen = new Pen(iconColor, 2f))
@@ -135,7 +135,7 @@ namespace EVVOLIX
                     float y1 = cy + (float)(r * 0.82 * Math.Sin(angle));
                     float x2 = cx + (float)(r * 0.96 * Math.Cos(angle));
                     float y2 = cy + (float)(r * 0.96 * Math.Sin(angle));
-                    g.DrawLine(new Pen(iconColor, i % 3 == 0 ? 2f : 1f), x1, y1, x2, y2);
+                    using (var tick = new Pen(iconColor, i % 3 == 0 ? 2f : 1f)) g.DrawLine(tick, x1, y1, x2, y2);
                 }
             }
         }
@@ -158,7 +158,7 @@ namespace EVVOLIX
                 pen.StartCap = System.Drawing.Drawing2D.LineCap.Round;
                 pen.EndCap   = System.Drawing.Drawing2D.LineCap.Round;
                 // Center dot
-                g.FillEllipse(new SolidBrush(iconColor), cx - 2, cy - 2, 4, 4);
+                using (var dot = new SolidBrush(iconColor)) g.FillEllipse(dot, cx - 2, cy - 2, 4, 4);
                 foreach (var r in radii)
                 {
                     // The inner two radii get 200° and the outer three get 240°.
@@ -204,42 +204,46 @@ namespace EVVOLIX
         private void PnlTKHeader_Paint(object sender, PaintEventArgs e)
         {
             // A 1 px divider along the header bottom, at a fixed width of 1152.
-            e.Graphics.DrawLine(new Pen(Color.FromArgb(220, 225, 238), 1), 0, 57, 1152, 57);
+            using (var line = new Pen(Color.FromArgb(220, 225, 238), 1)) e.Graphics.DrawLine(line, 0, 57, 1152, 57);
         }
 
         private void PnlTKRight_Paint(object sender, PaintEventArgs e)
         {
-            e.Graphics.DrawRectangle(new Pen(Color.FromArgb(218, 224, 236), 1), 21, 45, 251, 251);
-            e.Graphics.DrawLine(new Pen(Color.FromArgb(220, 225, 238), 1), 0, 0, 294, 0);
+            using (var line = new Pen(Color.FromArgb(218, 224, 236), 1)) e.Graphics.DrawRectangle(line, 21, 45, 251, 251);
+            using (var line = new Pen(Color.FromArgb(220, 225, 238), 1)) e.Graphics.DrawLine(line, 0, 0, 294, 0);
         }
 
         private void PnlRegHeader_Paint(object sender, PaintEventArgs e)
         {
-            e.Graphics.DrawLine(new Pen(Color.FromArgb(220, 225, 238), 1), 0, 57, 1152, 57);
+            using (var line = new Pen(Color.FromArgb(220, 225, 238), 1)) e.Graphics.DrawLine(line, 0, 57, 1152, 57);
         }
 
         private void PnlRegRight_Paint(object sender, PaintEventArgs e)
         {
-            e.Graphics.DrawRectangle(new Pen(Color.FromArgb(218, 224, 236), 1), 166, 45, 301, 301);
-            e.Graphics.DrawLine(new Pen(Color.FromArgb(220, 225, 238), 1), 0, 0, 634, 0);
+            using (var line = new Pen(Color.FromArgb(218, 224, 236), 1)) e.Graphics.DrawRectangle(line, 166, 45, 301, 301);
+            using (var line = new Pen(Color.FromArgb(220, 225, 238), 1)) e.Graphics.DrawLine(line, 0, 0, 634, 0);
         }
 
         private void PnlBioHeader_Paint(object sender, PaintEventArgs e)
         {
-            e.Graphics.DrawLine(new Pen(Color.FromArgb(220, 225, 238), 1), 0, 57, 1152, 57);
+            using (var line = new Pen(Color.FromArgb(220, 225, 238), 1)) e.Graphics.DrawLine(line, 0, 57, 1152, 57);
         }
 
         private void PnlLocal_Paint(object sender, PaintEventArgs e)
         {
-            e.Graphics.DrawLine(new Pen(Color.FromArgb(220, 225, 238), 1), 0, 0, 554, 0);
+            using (var line = new Pen(Color.FromArgb(220, 225, 238), 1)) e.Graphics.DrawLine(line, 0, 0, 554, 0);
         }
 
         private void PnlServer_Paint(object sender, PaintEventArgs e)
         {
-            e.Graphics.DrawLine(new Pen(Color.FromArgb(220, 225, 238), 1), 0, 0, 560, 0);
+            using (var line = new Pen(Color.FromArgb(220, 225, 238), 1)) e.Graphics.DrawLine(line, 0, 0, 560, 0);
             // The top and left border lines of the server panel.
-            e.Graphics.DrawLine(new Pen(Color.FromArgb(220, 225, 238), 1), 0, 0, 0, 566);
+            using (var line = new Pen(Color.FromArgb(220, 225, 238), 1)) e.Graphics.DrawLine(line, 0, 0, 0, 566);
         }
+
+        // One font each for the inactive and the active tab, shared by every tab switch.
+        private static readonly Font TabFont = new Font("Segoe UI", 9.5f, FontStyle.Regular);
+        private static readonly Font ActiveTabFont = new Font("Segoe UI", 9.5f, FontStyle.Bold);
 
         private void SetActiveTab(Panel content, Button activeBtn, Panel activeIndicator)
         {
@@ -249,14 +253,14 @@ namespace EVVOLIX
             pnlRegistrationContent.Visible = false;
             pnlBioManagerContent.Visible = false;
             foreach (var b in new[] { btnTabTimekeeping, btnTabRegistration, btnTabBioManager })
-            { b.BackColor = Color.Transparent; b.ForeColor = Color.FromArgb(130, 145, 180); b.Font = new Font("Segoe UI", 9.5f, FontStyle.Regular); b.Invalidate(); }
+            { b.BackColor = Color.Transparent; b.ForeColor = Color.FromArgb(130, 145, 180); b.Font = TabFont; b.Invalidate(); }
             foreach (var p in new[] { pnlActiveIndicatorTK, pnlActiveIndicatorReg, pnlActiveIndicatorBio }) p.Visible = false;
             content.Visible = true;
             // The R value of 30 is what the tab Paint handlers test with R > 20 to draw the
             // highlighted icon.
             activeBtn.BackColor = Color.FromArgb(30, 38, 66);
             activeBtn.ForeColor = Color.White;
-            activeBtn.Font = new Font("Segoe UI", 9.5f, FontStyle.Bold);
+            activeBtn.Font = ActiveTabFont;
             activeIndicator.Visible = true;
             activeBtn.Invalidate();
         }
@@ -280,8 +284,8 @@ namespace EVVOLIX
         private async Task RefreshBioManager()
         {
             // The local list is awaited, but the server load is left to run on its own.
-            // LoadServerBioFiles catches and logs its own exceptions. Null filters load every
-            // active user that has a template.
+            // LoadServerBioFiles catches and logs its own exceptions. Null filters keep the
+            // department and location that the filter combos show.
             await LoadLocalBioFiles();
             _ = LoadServerBioFiles(null, null);
         }
@@ -355,6 +359,11 @@ namespace EVVOLIX
 
         private async Task LoadServerBioFiles(string deptFilter = null, string locFilter = null)
         {
+            // A null filter takes the combo's choice, which Apply restores after the load, so the
+            // list always matches the filters shown. The "All ..." entries mean no filter.
+            string dept = cmbDeptFilter.SelectedItem?.ToString(), loc = cmbLocFilter.SelectedItem?.ToString();
+            deptFilter = deptFilter ?? (dept != "All Departments" ? dept : null);
+            locFilter = locFilter ?? (loc != "All Locations" ? loc : null);
             var query = new ServerBioQuery { deptFilter = deptFilter, locFilter = locFilter, form = this };
             var load = Task.Run(() => query.Load());
             try { await load; }
@@ -483,7 +492,7 @@ namespace EVVOLIX
                 catch (Exception ex) { Log($"ERROR uid={uidStr} file={filename} | {ex.Message}", "BtnBioDeleteServer"); failed++; }
             }
             // Both lists are reloaded and awaited before the status is shown. The server reload
-            // uses no filters.
+            // keeps the filters shown.
             await LoadServerBioFiles();
             await LoadLocalBioFiles();
             SetServerStatus($"Delete done — {success} succeeded, {failed} failed.", failed == 0 ? Color.FromArgb(40, 165, 88) : Color.Orange);

@@ -749,8 +749,10 @@ namespace EVVOLIX
             {
                 var bmp = ConvertRawToBitmap(
                     fp, _fpService.ImgWidth, _fpService.ImgHeight);
+                var previous = pictureBox1.Image;
                 pictureBox1.Image = bmp;
                 pictureBoxTK.Image = bmp;
+                previous?.Dispose();
                 log += $"3. Template length: {tmpLen}\n";
                 log += "4. Fingerprint image shown in preview";
                 SetStatus("Capture successful!", color: Color.Green);

@@ -36,7 +36,8 @@ namespace EVVOLIX
             // Status label sits below the right panel elements
             lblStatus.Location = new Point(0, 340);
             lblStatus.Width = 294;
-            lblStatus.Height = pnlTKRight.Height - 340 - 10;
+            // The right panel is resized below to the grid's height, mainH less the header and gap.
+            lblStatus.Height = mainH - pnlTKHeader.Height - 12 - 340 - 10;
             lblStatus.AutoSize = false;
 
             // This subtracts the 70 px header strip and a 12 px gap. With mainH 668 the result is

@@ -392,6 +392,9 @@ namespace EVVOLIX
                 ? _backupUserId
                 : GetSelectedUserId();
             if (userId <= 0) return;
+            // After the fifth capture the merge and upload are still running; a finger placed
+            // meanwhile is not a capture.
+            if (_registerCount >= ENROLL_COUNT) return;
 
             int templateId = _isRegisteringBackup ? userId + BACKUP_ID_OFFSET : userId;
             string captureFile = _isRegisteringBackup
@@ -466,6 +469,7 @@ namespace EVVOLIX
                     }
                     else
                     {
+                        Array.Resize(ref mergedTemplate, mergedSize);
                         File.WriteAllBytes(captureFile, mergedTemplate);
 
                         if (_fpService.AddTemplate(templateId, mergedTemplate))
@@ -747,8 +751,10 @@ namespace EVVOLIX
                     var bmp = ConvertRawToBitmap(_fpService.FPBuffer,
                                                  _fpService.ImgWidth,
                                                  _fpService.ImgHeight);
+                    var previous = pictureBox1.Image;
                     pictureBox1.Image = bmp;
                     pictureBoxTK.Image = bmp;
+                    previous?.Dispose();
                     // Each capture taken while registering is one enrollment step. The image is
                     // shown in both tabs either way.
                     if (_isRegistering) RegisterFingerPrint();

@@ -52,6 +52,10 @@ namespace EVVOLIX.Tests
                 Assert.Equal(new[] { "All Departments", "Cutting", "Sewing" }, Items(dept));
                 Assert.Equal(new[] { "All Locations", "North" }, Items(loc));
                 Assert.Equal("Cutting", dept.SelectedItem);
+                // Refresh keeps the filter shown.
+                Ui.Click(app.Form, "BtnBioRefresh_Click");
+                Ui.PumpUntil(() => Ui.Get<Button>(app.Form, "btnBioRefresh").Enabled);
+                Assert.Equal(new[] { "11" }, Rows(grid, "col_uid"));
 
                 dept.SelectedItem = "Sewing";
                 Ui.PumpUntil(() => grid.Rows.Count == 3);

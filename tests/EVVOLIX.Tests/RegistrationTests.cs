@@ -1,5 +1,7 @@
+using System.Configuration;
 using System.IO;
 using System.Windows.Forms;
+using MySql.Data.MySqlClient;
 using Xunit;
 
 namespace EVVOLIX.Tests
@@ -42,6 +44,29 @@ namespace EVVOLIX.Tests
                 app.Tab("BtnTabTimekeeping");
                 Finger.Press(Finger.Image(42, noiseSeed: 3));
                 Ui.PumpUntil(() => app.Status == "User 42 already scanned. Wait 10 seconds.");
+            }
+        });
+
+        [Fact]
+        public void AFingerPlacedWhileTheEnrollmentUploadsIsNotACapture() => Ui.Run(() =>
+        {
+            using (var app = new App(before: () => TestDb.Employee(42, "EMP-42", "Dana Reyes")))
+            using (var conn = new MySqlConnection(ConfigurationManager.ConnectionStrings["ValnoTecDb"].ConnectionString + ";Pooling=false"))
+            {
+                // The server replacement's upload waits on the fingerprints table this session locks.
+                conn.Open();
+                new MySqlCommand("LOCK TABLES fingerprints WRITE", conn).ExecuteNonQuery();
+                Enroll(app, "EMP-42", Finger.Image(42), Finger.Image(42, noiseSeed: 2));
+                var preview = Ui.Get<PictureBox>(app.Form, "pictureBox1");
+                var shown = preview.Image;
+                Finger.Press(Finger.Image(42, noiseSeed: 3));
+                Ui.PumpUntil(() => preview.Image != shown);
+                Assert.Equal(5, Ui.Get<int>(app.Form, "_registerCount"));
+
+                new MySqlCommand("UNLOCK TABLES", conn).ExecuteNonQuery();
+                Ui.PumpUntil(() => Ui.Get<int>(app.Form, "_registerCount") == 0);
+                Assert.Empty(Directory.GetFiles(App.Bio, "temp_*"));
+                Assert.Equal(1, TestDb.Count("SELECT COUNT(*) FROM fingerprints WHERE uid = 42"));
             }
         });
 
