@@ -53,14 +53,14 @@ namespace EVVOLIX
             // The panel is placed after the grid's clamped width, so it sits beside the grid even
             // when the 200 px floor applies.
             pnlTKRight.Location = new Point(12 + (Math.Max(200, tkGridW)) + 12, pnlTKHeader.Height + 12);
-            pnlTKRight.Size = new Size(294, tkMainH);
+            pnlTKRight.Size = new Size(tkRightW, tkMainH);
 
             // Move existing Timekeeping components
             lblTKRefreshTime.Location = new Point(18, 18);
             btnLoadTimeList.Location = new Point(mainW - btnLoadTimeList.Width - 18, 18);
             btnReconnectScannerTK.Location = new Point(btnLoadTimeList.Left - btnReconnectScannerTK.Width - 8, 18);
             btnReconnectScannerTK.Size = new Size(118, 34);
-            lblTKScanPrompt.Width = 294;
+            lblTKScanPrompt.Width = tkRightW;
             lblTKScanPrompt.Height = 36;
 
             // The loading overlay copies the grid's bounds, so it must come after the grid is
@@ -151,7 +151,7 @@ namespace EVVOLIX
             // --- Local panel controls ---
             txtLocalSearch.Width = panelW - 104;
             chkSelectAllLocal.Location = new Point(14, 57);
-            dgvLocalBio.Location = new Point(14, 100);
+            dgvLocalBio.Location = new Point(14, gridBaseY);
             dgvLocalBio.Size = new Size(panelW - 28, gridH);
 
             btnBioDeleteLocal.Location = new Point(14, actionBtnY);
@@ -169,12 +169,12 @@ namespace EVVOLIX
             lblLocalHint.Location = new Point(14, hintY);
 
             btnBioUploadAll.Location = new Point(14, uploadY);
-            btnBioUploadAll.Size = new Size(panelW - 28, 34);
+            btnBioUploadAll.Size = new Size(panelW - 28, uploadBtnH);
 
             // --- Server panel controls ---
             txtServerSearch.Width = panelW - 104;
             chkSelectAllServer.Location = new Point(14, 57);
-            dgvServerBio.Location = new Point(14, 100);
+            dgvServerBio.Location = new Point(14, gridBaseY);
             dgvServerBio.Size = new Size(panelW - 28, gridH);
 
             btnBioDeleteServer.Location = new Point(14, actionBtnY);
@@ -187,7 +187,7 @@ namespace EVVOLIX
             lblServerHint.Location = new Point(14, hintY);
 
             btnBioDownloadAll.Location = new Point(14, uploadY);
-            btnBioDownloadAll.Size = new Size(panelW - 28, 34);
+            btnBioDownloadAll.Size = new Size(panelW - 28, uploadBtnH);
         }
 
         private static readonly HttpClient _httpClient = new HttpClient();
@@ -215,9 +215,8 @@ namespace EVVOLIX
             public string deptFilter;
             public string locFilter;
             public MainForm form;
-            public ServerBioQuery() { }
 
-            internal (System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> Item1, System.Collections.Generic.List<string> Item2, System.Collections.Generic.List<string> Item3) Load()
+            internal (List<Dictionary<string, object>> rows, List<string> departments, List<string> locations) Load()
             {
                 var deptRows = Db.Query("SELECT id, name FROM dept");
                 // ToDictionary throws on a duplicate id, so ids in dept and location must be
@@ -227,7 +226,7 @@ namespace EVVOLIX
                 var locRows = Db.Query("SELECT id, name FROM location");
                 var locMap = locRows.ToDictionary(l => Convert.ToInt32(l["id"]), l => l["name"]?.ToString() ?? "");
 
-                string SqlSql = @"
+                var rows = Db.Query(@"
                         SELECT f.uid, f.filename, f.created_at,
                                 u.username, u.name,
                                 e.dept AS emp_dept, e.location AS emp_loc,
@@ -236,55 +235,53 @@ namespace EVVOLIX
                         LEFT JOIN users u ON f.uid = u.id
                         LEFT JOIN hr_mf_emp e ON f.uid = e.userid
                         LEFT JOIN hr_mf_ojt o ON f.uid = o.userid
-                        ORDER BY f.uid ASC";
+                        ORDER BY f.uid ASC");
 
-                var rows = Db.Query(SqlSql);
-
-                var Filtered7 = new List<Dictionary<string, object>>();
+                var filtered = new List<Dictionary<string, object>>();
 
                 // Filter dept and loc on the fetched rows
                 foreach (var r in rows)
                 {
                     var fname = r["filename"]?.ToString() ?? "";
-                    var baseName7 = System.IO.Path.GetFileNameWithoutExtension(fname);
+                    var baseName = System.IO.Path.GetFileNameWithoutExtension(fname);
                     // A base file name ending in "_bup" marks a backup print. Anything else is
                     // shown as Primary.
-                    bool isBackup7 = baseName7.EndsWith("_bup");
+                    bool isBackup = baseName.EndsWith("_bup");
 
                     // A row counts as an employee only when emp_dept has a value. Otherwise it is
                     // labelled OJT, even when neither HR table has a matching row.
-                    bool isEmp7 = r["emp_dept"] != null && r["emp_dept"] != DBNull.Value;
-                    string empType7 = isEmp7 ? "EMP" : "OJT";
-                    int deptCode7 = isEmp7 ? Convert.ToInt32(r["emp_dept"] ?? 0) : Convert.ToInt32(r["ojt_dept"] ?? 0);
+                    bool isEmp = r["emp_dept"] != null && r["emp_dept"] != DBNull.Value;
+                    string empType = isEmp ? "EMP" : "OJT";
+                    int deptCode = isEmp ? Convert.ToInt32(r["emp_dept"] ?? 0) : Convert.ToInt32(r["ojt_dept"] ?? 0);
 
                     // An unknown department code yields an empty name, so that row is dropped
                     // whenever a department filter is set.
-                    string deptName7 = deptMap.TryGetValue(deptCode7, out var dn7) ? dn7 : "";
+                    string deptName = deptMap.TryGetValue(deptCode, out var dn) ? dn : "";
 
                     // Filters compare display names exactly and case-sensitively, not ids. A null
                     // or empty filter means no filtering.
-                    if (!string.IsNullOrEmpty(deptFilter) && deptName7 != deptFilter) continue;
+                    if (!string.IsNullOrEmpty(deptFilter) && deptName != deptFilter) continue;
 
-                    int locCode7 = isEmp7 ? Convert.ToInt32(r["emp_loc"] ?? 0) : Convert.ToInt32(r["ojt_loc"] ?? 0);
+                    int locCode = isEmp ? Convert.ToInt32(r["emp_loc"] ?? 0) : Convert.ToInt32(r["ojt_loc"] ?? 0);
                     // A location code of 0 or one missing from the location table gives an empty
                     // name, which the location list below leaves out.
-                    string locName7 = (locCode7 > 0 && locMap.TryGetValue(locCode7, out var ln7)) ? ln7 : "";
-                    if (!string.IsNullOrEmpty(locFilter) && locName7 != locFilter) continue;
+                    string locName = (locCode > 0 && locMap.TryGetValue(locCode, out var ln)) ? ln : "";
+                    if (!string.IsNullOrEmpty(locFilter) && locName != locFilter) continue;
 
-                    var username7 = r["username"]?.ToString() ?? "";
-                    var name7 = r["name"]?.ToString() ?? "";
-                    var employee7 = string.IsNullOrEmpty(name7) ? username7 : $"{username7} - {name7}";
-                    Filtered7.Add(new Dictionary<string, object>
+                    var username = r["username"]?.ToString() ?? "";
+                    var name = r["name"]?.ToString() ?? "";
+                    var employee = string.IsNullOrEmpty(name) ? username : $"{username} - {name}";
+                    filtered.Add(new Dictionary<string, object>
                     {
                         ["uid"] = r["uid"],
-                        ["username"] = username7,
-                        ["name"] = name7,
-                        ["employee"] = employee7,
+                        ["username"] = username,
+                        ["name"] = name,
+                        ["employee"] = employee,
                         ["filename"] = fname,
-                        ["type"] = isBackup7 ? "Backup" : "Primary",
-                        ["emp_type"] = empType7,
-                        ["dept"] = deptName7,
-                        ["location"] = locName7,
+                        ["type"] = isBackup ? "Backup" : "Primary",
+                        ["emp_type"] = empType,
+                        ["dept"] = deptName,
+                        ["location"] = locName,
                         ["created_at"] = r["created_at"]?.ToString() ?? ""
                     });
                 }
@@ -305,20 +302,19 @@ namespace EVVOLIX
                 var deptNames = deptIds.Where(id => deptMap.ContainsKey(id))
                     .Select(id => deptMap[id]).OrderBy(n => n).ToList();
 
-                var locNames = Filtered7
+                var locNames = filtered
                     .Select(r => r["location"]?.ToString() ?? "")
                     .Where(l => !string.IsNullOrEmpty(l))
                     .Distinct().OrderBy(l => l).ToList();
 
-                return (Filtered7, deptNames, locNames);
+                return (filtered, deptNames, locNames);
             }
         }
 
         private class ServerBioResult
         {
-            public (System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> Item1, System.Collections.Generic.List<string> Item2, System.Collections.Generic.List<string> Item3) data;
+            public (List<Dictionary<string, object>> rows, List<string> departments, List<string> locations) data;
             public ServerBioQuery query;
-            public ServerBioResult() { }
 
             internal void Apply()
             {
@@ -334,14 +330,14 @@ namespace EVVOLIX
 
                 query.form.cmbDeptFilter.Items.Clear();
                 query.form.cmbDeptFilter.Items.Add("All Departments");
-                foreach (var d in data.Item2)  // Item2 = Depts
+                foreach (var d in data.departments)
                     if (!string.IsNullOrEmpty(d)) query.form.cmbDeptFilter.Items.Add(d);
                 query.form.cmbDeptFilter.SelectedItem = prevDept ?? "All Departments";
                 if (query.form.cmbDeptFilter.SelectedIndex < 0) query.form.cmbDeptFilter.SelectedIndex = 0;
 
                 query.form.cmbLocFilter.Items.Clear();
                 query.form.cmbLocFilter.Items.Add("All Locations");
-                foreach (var l in data.Item3)
+                foreach (var l in data.locations)
                     if (!string.IsNullOrEmpty(l)) query.form.cmbLocFilter.Items.Add(l);
                 query.form.cmbLocFilter.SelectedItem = prevLoc ?? "All Locations";
                 if (query.form.cmbLocFilter.SelectedIndex < 0) query.form.cmbLocFilter.SelectedIndex = 0;
@@ -379,8 +375,8 @@ namespace EVVOLIX
                     query.form.dgvServerBio.Columns["col_created"].Width = 130;
 
                     // Only checkbox is editable
-                    foreach (DataGridViewColumn gCol in query.form.dgvServerBio.Columns)
-                        if (gCol.Name != "col_check") gCol.ReadOnly = true;
+                    foreach (DataGridViewColumn col in query.form.dgvServerBio.Columns)
+                        if (col.Name != "col_check") col.ReadOnly = true;
                 }
 
                 // Populate rows and build _uidNameMap from the fresh DB data
@@ -390,11 +386,11 @@ namespace EVVOLIX
                 // earlier one with the same text.
                 query.form._uidNameMap.Clear();
 
-                foreach (var r in data.Item1)
+                foreach (var r in data.rows)
                 {
                     // Build map before adding the row
-                    if (int.TryParse(r["uid"]?.ToString(), out int gUid))
-                        query.form._uidNameMap[gUid] = r["employee"]?.ToString() ?? "";
+                    if (int.TryParse(r["uid"]?.ToString(), out int uid))
+                        query.form._uidNameMap[uid] = r["employee"]?.ToString() ?? "";
 
                     // The value order must match the column order added above: check, uid,
                     // employee, dept, type, file, FP type, uploaded.
@@ -410,7 +406,7 @@ namespace EVVOLIX
                     );
                 }
 
-                query.form.lblServerCount.Text = $"{data.Item1.Count} file(s) on server";
+                query.form.lblServerCount.Text = $"{data.rows.Count} file(s) on server";
                 // Every new row starts unchecked, so select-all is reset to match.
                 query.form.chkSelectAllServer.Checked = false;
             }
@@ -420,7 +416,6 @@ namespace EVVOLIX
         {
             public Exception ex;
             public ServerBioQuery query;
-            public ServerBioError() { }
 
             internal void Report()
             {
