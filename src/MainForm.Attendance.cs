@@ -48,13 +48,13 @@ namespace EVVOLIX
 			id = userId,
 			dow = dow
 		});
-                    dynamic schedule = null;
+                    dynamic ojt = null;
 
                     // Only an empno starting with "TI-" skips hr_mf_ojt. Any other user needs an
                     // active hr_mf_ojt row, or uid stays 0 and is reported as not found.
                     bool isJO = user != null && user["empno"]?.ToString().StartsWith("TI-") == true;
                     if (!isJO)
-                        schedule = Db.QueryOne(@"
+                        ojt = Db.QueryOne(@"
             SELECT o.userid, o.hold, o.on_hold, o.reason,
                    w.t_in, w.t_out
             FROM hr_mf_ojt o
@@ -63,7 +63,7 @@ namespace EVVOLIX
 
                     int uid = isJO
                         ? Convert.ToInt32(user["userid"])
-                        : Convert.ToInt32(schedule?["userid"] ?? 0);
+                        : Convert.ToInt32(ojt?["userid"] ?? 0);
 
                     // User not in DB
                     if (uid == 0)
@@ -75,8 +75,8 @@ namespace EVVOLIX
 
                     // The employee's weekly schedule wins; the hr_ojt_com value is used only when
                     // the user value is null.
-                    int t_in  = Convert.ToInt32(user?["t_in"]  ?? schedule?["t_in"]  ?? 0);
-                    int t_out = Convert.ToInt32(user?["t_out"] ?? schedule?["t_out"] ?? 0);
+                    int t_in  = Convert.ToInt32(user?["t_in"]  ?? ojt?["t_in"]  ?? 0);
+                    int t_out = Convert.ToInt32(user?["t_out"] ?? ojt?["t_out"] ?? 0);
 
                     // This is checked before any write, so an unscheduled day records nothing.
                     if (t_in == 0)
@@ -107,13 +107,13 @@ namespace EVVOLIX
 
                     int hold    = Convert.ToInt32(user?["hold"]    ?? 0);
                     int admin_h = Convert.ToInt32(user?["a_hold" ] ?? 0);
-                    int ahold   = Convert.ToInt32(schedule?["hold"] ?? 0);
+                    int ojtHold = Convert.ToInt32(ojt?["hold"] ?? 0);
 
                     // Check holds
                     if (in_out == 1)
                     {
                         // Holds block only the time out; a time in is recorded even while on hold.
-                        if (hold > 0 || ahold > 0 || admin_h > 0)
+                        if (hold > 0 || ojtHold > 0 || admin_h > 0)
                         {
                             // An admin hold outranks the employee hold, which outranks the
                             // hr_mf_ojt hold. The contact and the reason follow the same order.
@@ -121,14 +121,14 @@ namespace EVVOLIX
                                 ? Convert.ToInt32(user?["on_adminhold"] ?? 0)
                                 : hold > 0
                                     ? Convert.ToInt32(user?["on_hold"] ?? 0)
-                                    : Convert.ToInt32(schedule?["on_hold"] ?? 0);
+                                    : Convert.ToInt32(ojt?["on_hold"] ?? 0);
 
                             var onHoldRow = Db.QueryOne("SELECT name FROM users WHERE id=@id", new { id = on_hold });
                             string reason = admin_h > 0
                                 ? "Admin Hold"
                                 : hold > 0
                                     ? user?["reason"]?.ToString()
-                                    : schedule?["reason"]?.ToString();
+                                    : ojt?["reason"]?.ToString();
 
                             string msg = admin_h > 0
                                 ? $"Admin Hold.\nPlease contact {onHoldRow?["name"]}"
@@ -243,13 +243,13 @@ namespace EVVOLIX
                     // Example: t_in 800 gives 480 minutes, ctime "0915" gives 555 minutes, so late
                     // is 75. That is over 60, so the result becomes sw 6. An early arrival gives a
                     // negative value.
-                    int actualMin = int.Parse(ctime);
-                    int actMin   = (actualMin / 100) * 60 + (actualMin % 100);
+                    int actualHhmm = int.Parse(ctime);
+                    int actMin   = (actualHhmm / 100) * 60 + (actualHhmm % 100);
                     int late     = actMin - schedMin;
 
-                    string id   = user?["username"]?.ToString() ?? "";
+                    string username = user?["username"]?.ToString() ?? "";
                     string name = user?["name"]?.ToString() ?? "";
-                    string msg2 = $"{id} - {name}\n{(in_out == 0 ? "TIME IN" : "TIME OUT")}\nDate: {now.ToString("MM-dd-yyyy", ci)}\nTime: {now.ToString("h:mm tt", ci)}";
+                    string msg2 = $"{username} - {name}\n{(in_out == 0 ? "TIME IN" : "TIME OUT")}\nDate: {now.ToString("MM-dd-yyyy", ci)}\nTime: {now.ToString("h:mm tt", ci)}";
 
                     int sw = 1;
                     // A time in more than 60 minutes past the schedule is still recorded, then

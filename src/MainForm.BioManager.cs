@@ -6,7 +6,6 @@ using System.Data;
 using System.Drawing;
 using System.Drawing.Text;
 using MySql.Data.MySqlClient;
-using System.IO.Ports;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -92,7 +91,7 @@ namespace EVVOLIX
                     // always uses the title style, even if it is a header.
                     bool isHeader = headers.Any(h => line.TrimStart().StartsWith(h));
                     var font  = isFirst ? firstFont  : isHeader ? headerFont  : bodyFont;
-                    var brush = isFirst ? (Brush)firstBrush : isHeader ? (Brush)headerBrush : (Brush)bodyBrush;
+                    var brush = isFirst ? firstBrush : isHeader ? headerBrush : bodyBrush;
                     float lineH = font.GetHeight(e.Graphics);
                     // Stops at the first line that would cross 4 px above the cell bottom, so text
                     // is cut by whole lines, never mid-line.
@@ -342,12 +341,12 @@ namespace EVVOLIX
                         // isn't numeric keeps the raw file name as its display text.
                         string idPart   = isBup ? nameOnly.Replace("_bup", "") : nameOnly;
                         string display  = fname;
-                        if (int.TryParse(idPart, out int logId))
+                        if (int.TryParse(idPart, out int userId))
                         {
                             // A missing or empty name in _uidNameMap also falls back to the file
                             // name.
-                            if (_uidNameMap.TryGetValue(logId, out var name2) && !string.IsNullOrEmpty(name2))
-                                display = isBup ? $"{name2} [BUP]" : name2;
+                            if (_uidNameMap.TryGetValue(userId, out var userName) && !string.IsNullOrEmpty(userName))
+                                display = isBup ? $"{userName} [BUP]" : userName;
                         }
                         dgvLocalBio.Rows.Add(false, fname, display, type, size, modified.ToString("MM-dd-yyyy h:mm tt", CultureInfo.InvariantCulture));
                     }
@@ -458,7 +457,7 @@ namespace EVVOLIX
                 // Only "<digits>.bin" or "<digits>_bup.bin" gets through, so the name has no path
                 // separators and the Path.Combine below stays inside BioFolder. Rows that don't
                 // match count as failed.
-                if (!System.Text.RegularExpressions.Regex.IsMatch(filename, @"^\d+(_bup)?\.bin$"))
+                if (!Regex.IsMatch(filename, @"^\d+(_bup)?\.bin$"))
                 {
                     Log("Skipped — invalid filename: " + filename, "BtnBioDeleteServer");
                     failed++; continue;

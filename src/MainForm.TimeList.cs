@@ -302,8 +302,8 @@ namespace EVVOLIX
                     // IR
                     string ir = "";
                     if (irByEmp.TryGetValue(empId, out var irList))
-                        foreach (var ir_ in irList)
-                            ir += $"{ir_["code"]} - {ir_["deadline"]} [ {ir_["remarks"]} ]\n";
+                        foreach (var irRow in irList)
+                            ir += $"{irRow["code"]} - {irRow["deadline"]} [ {irRow["remarks"]} ]\n";
 
                     // Info: IR + Sked + WS + Parcel
                     string info = $"{username} - {empName}\n{ir}";
@@ -530,7 +530,7 @@ namespace EVVOLIX
             // Only text exactly in yyyy-MM-dd is reformatted, to MM-dd-yyyy by default. Anything
             // else is returned as its plain ToString.
             if (val == null || val == DBNull.Value) return "";
-            if (System.DateTime.TryParseExact(
+            if (DateTime.TryParseExact(
                     val.ToString(), "yyyy-MM-dd",
                     System.Globalization.CultureInfo.InvariantCulture,
                     System.Globalization.DateTimeStyles.None,
@@ -551,7 +551,7 @@ namespace EVVOLIX
                     { "filename", filename }
                 };
 
-                using (var content = new System.Net.Http.FormUrlEncodedContent(values))
+                using (var content = new FormUrlEncodedContent(values))
                 {
                     var resp = await _httpClient.PostAsync(ServerBaseUrl + "attendance/api/check_fingerprint", content);
 
