@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using MySql.Data.MySqlClient;
 using System.Configuration;
-using System.Data.SqlClient;
 
 namespace EVVOLIX
 {
@@ -23,7 +22,7 @@ namespace EVVOLIX
         private Button btnClose;
         private Label lblUsername;
         private Label lblPassword;
-        private System.ComponentModel.IContainer components = null;
+        private IContainer components = null;
         #endregion
 
         public LoginForm()

@@ -18,7 +18,7 @@ namespace EVVOLIX
 {
     public partial class MainForm : Form
     {
-        #region DOWNLOAD ALL BIOMETRIC
+        #region DOWNLOAD CHECKED BIOMETRIC
 
         private async void BtnBioDownloadFromServer_Click(object sender, EventArgs e)
         {
@@ -549,7 +549,7 @@ namespace EVVOLIX
             btn_capture.Visible = false;
             btnRegisterBackup.Visible = false;
             // The cancel button takes the place of the hidden capture button.
-            btnCancelRegister.Location = new System.Drawing.Point(20, 74);
+            btnCancelRegister.Location = new Point(20, 74);
             btnCancelRegister.Visible = true;
             btnCancelRegister.Enabled = true;
             UpdateEnrollDots(0);
@@ -619,7 +619,7 @@ namespace EVVOLIX
 
             btn_capture.Visible = false;
             btnRegisterBackup.Visible = false;
-            btnCancelRegister.Location = new System.Drawing.Point(20, 74);
+            btnCancelRegister.Location = new Point(20, 74);
             btnCancelRegister.Visible = true;
             btnCancelRegister.Enabled = true;
             UpdateEnrollDots(0);
@@ -739,7 +739,7 @@ namespace EVVOLIX
                 result = zkfp2.AcquireFingerprint(device, fp, tp, ref tmpLen);
                 SetStatus($"Attempt {attempt}/20 — result: {result}. Place finger firmly...");
                 Application.DoEvents();
-                if (result != zkfp.ZKFP_ERR_OK) System.Threading.Thread.Sleep(300);
+                if (result != zkfp.ZKFP_ERR_OK) Thread.Sleep(300);
             }
 
             log += $"1. Total attempts: {attempt}\n";
@@ -864,7 +864,7 @@ namespace EVVOLIX
 
         #region FORM LIFECYCLE
 
-        protected override async void OnLoad(EventArgs e)
+        protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
         }

@@ -38,7 +38,7 @@ namespace EVVOLIX
         /// </summary>
         private Dictionary<int, DateTime> _lastScanTimes = new Dictionary<int, DateTime>();
         private Timer _clockTimer;
-        private System.Media.SoundPlayer _currentPlayer = null;
+        private SoundPlayer _currentPlayer = null;
         private bool _suppressFilterEvents = false;
 
         // User ID -> Name map for bio manager
@@ -374,12 +374,11 @@ namespace EVVOLIX
                 Invoke((MethodInvoker)(() => SetStatus(text, color, sound)));
                 return;
             }
-            Color _color = color ?? Color.FromArgb(13, 17, 95);
             // The text goes to whichever label belongs to the visible content. Anything other than
             // Timekeeping writes to lblStatusReg.
-            var _label = pnlTimekeepingContent.Visible ? lblStatus : lblStatusReg;
-            _label.ForeColor = _color;
-            _label.Text = text;
+            var label = pnlTimekeepingContent.Visible ? lblStatus : lblStatusReg;
+            label.ForeColor = color ?? Color.FromArgb(13, 17, 95);
+            label.Text = text;
             if (sound != null) PlaySound(sound);
         }
 
@@ -460,8 +459,8 @@ namespace EVVOLIX
                 {
                     // Merge receives the buffer capacity in mergedSize and reports the merged
                     // length through the same ref.
-                    byte[] mergedTemplate = new byte[2048];
-                    int mergedSize = 2048;
+                    byte[] mergedTemplate = new byte[FingerprintService.TEMPLATE_SIZE];
+                    int mergedSize = FingerprintService.TEMPLATE_SIZE;
 
                     if (!_fpService.Merge(tmp1, tmp2, tmp3, mergedTemplate, ref mergedSize))
                     {
@@ -612,7 +611,7 @@ namespace EVVOLIX
 
         private (byte[] tmp1, byte[] tmp2, byte[] tmp3) PickBestThree(int userId)
         {
-            var tmps = new System.Collections.Generic.List<byte[]>();
+            var tmps = new List<byte[]>();
 
             for (int i = 1; i <= ENROLL_COUNT; i++)
             {

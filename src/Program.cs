@@ -30,7 +30,7 @@ namespace EVVOLIX
             }
 
             // Enable modern TLS versions for outgoing HTTPS requests
-            System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
             // Both calls must come before any window is created, including the login form.
             Application.EnableVisualStyles();

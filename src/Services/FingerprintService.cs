@@ -24,8 +24,7 @@ namespace EVVOLIX.Services
         public Dictionary<int, int> UserScoreBaselines = new Dictionary<int, int>();
         public void SetUserBaseline(int userId, int score) => UserScoreBaselines[userId] = score;
 
-        private System.Collections.Generic.HashSet<int> _lowQualityUsers
-    = new System.Collections.Generic.HashSet<int>();
+        private HashSet<int> _lowQualityUsers = new HashSet<int>();
 
         public void MarkLowQuality(int userId) => _lowQualityUsers.Add(userId);
         public bool IsLowQuality(int userId) => _lowQualityUsers.Contains(userId);
